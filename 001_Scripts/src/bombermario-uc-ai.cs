@@ -190,6 +190,8 @@ public class cGlobal : MonoBehaviour
 		m_wallWalk = 0;
 		m_bombWalk = 0;
 		m_fireDef = 0;
+		m_speedUp = 0;
+		m_enemyDef = 0;
 
 	}
 

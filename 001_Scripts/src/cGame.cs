@@ -370,6 +370,8 @@ public class cGame: MonoBehaviour
                     setGameMode(eMODE_LEVELDONE);
 			        playSound(eSND_LEVELCOMPLETED);
 			        m_entityPlayer.saveState();
+			        cGlobal.setScores(cGlobal.getScores() + m_levelScore);
+			        m_levelScore = 0;
     			    cGlobal.setCurrentLevel(cur);
 			        cGlobal.savePlayerData();
                 }
@@ -383,6 +385,7 @@ public class cGame: MonoBehaviour
 
 	public static void playSound(int index)
 	{
+		m_sndQueue.AddLast(index);
 	}
 	
 	// Level tile size:
