@@ -1,0 +1,85 @@
+using System.IO;
+using Xunit;
+using UnityEngine;
+
+public class cRuleTests
+{
+	[Fact]
+	public void levelTableCyclesTheBonusesAndEveryLevelFitsItsBoard()
+	{
+		cPlay.start(1);
+		cPlay.run("7.2");
+		int[] bonuses = { cGlobal.eBONUSTYPE_FIREUP, cGlobal.eBONUSTYPE_SPEED, cGlobal.eBONUSTYPE_BOMBUP, cGlobal.eBONUSTYPE_CONTROL,
+			cGlobal.eBONUSTYPE_NOCLIPBOMB, cGlobal.eBONUSTYPE_NOCLIP, cGlobal.eBONUSTYPE_FIRESHIELD, cGlobal.eBONUSTYPE_SHIELD };
+		Assert.Equal(64, cGlobal.getNumLevels());
+		for (int lvl = 0; lvl < 64; lvl++)
+		{
+			cGlobal.setCurrentLevel(lvl);
+			Assert.Equal(bonuses[lvl % 8], cGlobal.getBonusIndex());
+			int enemies = 0;
+			for (int t = 0; t < 5; t++) enemies += cGlobal.getNumEnemies(t);
+			Assert.InRange(enemies, 1, cGame.getMaxEnemies());
+			Assert.InRange(cGlobal.getNumWalls() + enemies, 2, 15*15 - 7*7 - 7);
+		}
+		cGlobal.setCurrentLevel(63);
+		Assert.Equal((50, 1, 2, 1, 1, 1), (cGlobal.getNumWalls(), cGlobal.getNumEnemies(0), cGlobal.getNumEnemies(1), cGlobal.getNumEnemies(2), cGlobal.getNumEnemies(3), cGlobal.getNumEnemies(4)));
+	}
+
+	[Fact]
+	public void playerDataSurvivesSaveAndLoadAndABadSaveStartsAfresh()
+	{
+		cPlay.start(1);
+		cPlay.run("7.2");
+		cGlobal.setCurrentLevel(12);
+		cGlobal.setScores(4321);
+		cGlobal.setLives(5);
+		cGlobal.setNumBombs(4);
+		cGlobal.setExpLen(6);
+		cGlobal.setControlBomb(1);
+		cGlobal.setWallWalk(1);
+		cGlobal.setFireDef(1);
+		cGlobal.savePlayerData();
+		cGlobal.resetPlayerData();
+		cGlobal.loadPlayerData();
+		int[] loaded = { cGlobal.getCurrentLevel(), cGlobal.getScores(), cGlobal.getLives(), cGlobal.getNumBombs(), cGlobal.getExpLen(), cGlobal.getControlBomb(), cGlobal.getWallWalk(), cGlobal.getBombWalk(), cGlobal.getFireDef() };
+		Assert.Equal(new[] { 12, 4321, 5, 4, 6, 1, 1, 0, 1 }, loaded);
+		File.WriteAllText("save.txt", "Player\ntwelve\n");
+		cGlobal.loadPlayerData();
+		Assert.Equal((0, 0, 3, 1, 1), (cGlobal.getCurrentLevel(), cGlobal.getScores(), cGlobal.getLives(), cGlobal.getNumBombs(), cGlobal.getExpLen()));
+	}
+
+	static void rest(cEnemy e)
+	{
+		cPlay.until(() => e.transform.position.x == cGame.fromMatrixToRealX(e.getMatrixX()) && e.transform.position.z == cGame.fromMatrixToRealY(e.getMatrixY()), 3);
+	}
+
+	static void wall(int x, int y)
+	{
+		if (cGame.getCellState(x, y) != cGame.eCELL_UNDEST) cGame.setCellState(x, y, cGame.eCELL_WALL);
+	}
+
+	[Fact]
+	public void enemyStaysWhenWalledInTakesTheOnlyWayOutAndGoesOnRatherThanBack()
+	{
+		cPlay.newGame(2);
+		cEnemy e = cPlay.enemies()[0];
+		for (int i = 1; i < cGame.getMaxEnemies(); i++) cGame.enemyDie(i);
+		rest(e);
+		int x = e.getMatrixX(), y = e.getMatrixY();
+		int dx = cGame.getCellState(x + 1, y) == cGame.eCELL_UNDEST || cGame.getCellState(x - 1, y) == cGame.eCELL_UNDEST ? 0 : 1;
+		int dy = 1 - dx;
+		if (cGame.getCellState(x + 2*dx, y + 2*dy) == cGame.eCELL_UNDEST) { dx = -dx; dy = -dy; }
+		wall(x + 1, y); wall(x - 1, y); wall(x, y + 1); wall(x, y - 1);
+		wall(x + dx + dy, y + dy + dx); wall(x + dx - dy, y + dy - dx);
+		cPlay.run("1");
+		Assert.Equal((x, y), (e.getMatrixX(), e.getMatrixY()));
+		cGame.setCellState(x + dx, y + dy, cGame.eCELL_FREE);
+		cGame.setCellState(x + 2*dx, y + 2*dy, cGame.eCELL_FREE);
+		cPlay.run("0.04");
+		rest(e);
+		Assert.Equal((x + dx, y + dy), (e.getMatrixX(), e.getMatrixY()));
+		cPlay.run("0.04");
+		rest(e);
+		Assert.Equal((x + 2*dx, y + 2*dy), (e.getMatrixX(), e.getMatrixY()));
+	}
+}
