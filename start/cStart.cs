@@ -140,16 +140,17 @@ public static class cStart
 		foreach (FieldInfo f in typeof(T).GetFields())
 		{
 			int i = Array.IndexOf(arrays, f.Name);
+			object value = placeholder(f.FieldType, f.Name);
 			if (i >= 0)
 			{
 				Array a = Array.CreateInstance(f.FieldType.GetElementType(), (int)arrays[i + 1]);
 				for (int k = 0; k < a.Length; k++)
 				{
-					a.SetValue(placeholder(a.GetType().GetElementType(), f.Name + "[" + k + "]"), k);
+					a.SetValue(placeholder(f.FieldType.GetElementType(), f.Name + "[" + k + "]"), k);
 				}
-				f.SetValue(c, a);
+				value = a;
 			}
-			else if (placeholder(f.FieldType, f.Name) != null) f.SetValue(c, placeholder(f.FieldType, f.Name));
+			if (value != null) f.SetValue(c, value);
 		}
 		return c;
 	}
