@@ -92,6 +92,11 @@ public class cLevelTests
 		Assert.Equal(1, cPlay.count("Play m_sndExp"));
 		Assert.Equal((9, 1), (cGame.getBombPointer(1).getMatrixX(), cGame.getBombPointer(1).getMatrixY()));
 		Assert.False(cGame.getBombPointer(0));
+		// a chain leaves the chained bomb's index queued: Fire2 on it throws, and the next frame's reaches the next bomb
+		cPlay.run("0.02 fire2", "0.5", "0.02 fire1", "0.48 left", "0.02 fire1", "0.2", "0.02 fire2", "0.5", "0.48 left", "0.02 fire1", "0.3 fire2", "0.5");
+		Assert.Equal(1, cPlay.count("NullReferenceException: "));
+		Assert.Equal(5, cPlay.count("Play m_sndExp"));
+		Assert.Contains((7, 1), cPlay.cells("m_boomPref"));
 	}
 
 	[Fact]

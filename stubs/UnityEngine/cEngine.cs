@@ -83,7 +83,14 @@ namespace UnityEngine
 		static void call(MonoBehaviour b, string method)
 		{
 			MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (m != null) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, null, null);
+			try
+			{
+				if (m != null) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, null, null);
+			}
+			catch (Exception e)
+			{
+				print(e.GetType().Name + ": " + e.Message); // as Unity's console: the call stops, the frame goes on
+			}
 		}
 	}
 }
