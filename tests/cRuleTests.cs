@@ -26,7 +26,7 @@ public class cRuleTests
 	}
 
 	[Fact]
-	public void playerDataSurvivesSaveAndLoadAndABadSaveStartsAfresh()
+	public void playerDataSurvivesSaveAndLoadABadSaveStartsAfreshAndAFailedSaveKeepsIt()
 	{
 		cPlay.start(1);
 		cPlay.run("7.2");
@@ -46,6 +46,13 @@ public class cRuleTests
 		File.WriteAllText("save.txt", "Player\ntwelve\n");
 		cGlobal.loadPlayerData();
 		Assert.Equal((0, 0, 3, 1, 1), (cGlobal.getCurrentLevel(), cGlobal.getScores(), cGlobal.getLives(), cGlobal.getNumBombs(), cGlobal.getExpLen()));
+		File.Delete("save.txt");
+		Directory.CreateDirectory("save.txt");
+		cGlobal.setCurrentLevel(12);
+		cGlobal.setScores(4321);
+		cGlobal.savePlayerData();
+		Assert.Equal((12, 4321), (cGlobal.getCurrentLevel(), cGlobal.getScores()));
+		Assert.Contains("Cannot save the game: ", cPlay.printed);
 	}
 
 	static void rest(cEnemy e)

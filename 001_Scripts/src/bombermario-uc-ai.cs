@@ -210,9 +210,9 @@ public class cGlobal : MonoBehaviour
 			sw.WriteLine(m_bombWalk);
 			sw.WriteLine(m_fireDef);
 			sw.Close();
-		} catch (Exception)
+		} catch (Exception e)
 		{
-			resetPlayerData();
+			Debug.Log("Cannot save the game: " + e.Message);
 		}
 	}
 
