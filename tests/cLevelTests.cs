@@ -92,11 +92,12 @@ public class cLevelTests
 		Assert.Equal(1, cPlay.count("Play m_sndExp"));
 		Assert.Equal((9, 1), (cGame.getBombPointer(1).getMatrixX(), cGame.getBombPointer(1).getMatrixY()));
 		Assert.False(cGame.getBombPointer(0));
-		// a chain leaves the chained bomb's index queued: Fire2 on it throws, and the next frame's reaches the next bomb
-		cPlay.run("0.02 fire2", "0.5", "0.02 fire1", "0.48 left", "0.02 fire1", "0.2", "0.02 fire2", "0.5", "0.48 left", "0.02 fire1", "0.3 fire2", "0.5");
-		Assert.Equal(1, cPlay.count("NullReferenceException: "));
+		// a bomb that a chain sets off leaves the queue: of the next two, Fire2 sets off the oldest, at (8,1)
+		cPlay.run("0.02 fire2", "0.5", "0.02 fire1", "0.48 left", "0.02 fire1", "0.2", "0.02 fire2", "1.2", "0.02 fire1", "0.92 left", "0.02 fire1", "0.2", "0.02 fire2", "0.1");
+		Assert.Equal(0, cPlay.count("NullReferenceException: "));
 		Assert.Equal(5, cPlay.count("Play m_sndExp"));
-		Assert.Contains((7, 1), cPlay.cells("m_boomPref"));
+		Assert.Equal((6, 1), (cGame.getBombPointer(1).getMatrixX(), cGame.getBombPointer(1).getMatrixY()));
+		Assert.False(cGame.getBombPointer(0));
 	}
 
 	[Fact]

@@ -132,7 +132,7 @@ public class cBomb : MonoBehaviour {
         cPlayer player = cGame.getPlayerPointer();
         if(player)
         {
-            player.decNumBombs();
+            player.decNumBombs(this);
         }
     }
     

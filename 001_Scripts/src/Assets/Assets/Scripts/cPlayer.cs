@@ -55,7 +55,7 @@ public class cPlayer : MonoBehaviour {
 	// Y pos
 	float m_needY;
 	
-	LinkedList<int> m_bombQueue;
+	LinkedList<cBomb> m_bombQueue;
 	
 	float m_waitBeforeFire;
 	
@@ -65,7 +65,7 @@ public class cPlayer : MonoBehaviour {
 		
 		Debug.Log("Player was created at (" + m_mx + "," + m_my + ")");	
 		
-		m_bombQueue = new LinkedList<int>();
+		m_bombQueue = new LinkedList<cBomb>();
 		m_bombQueue.Clear();
 		m_isMoving = false;
 		m_speedT = 2.2f;
@@ -260,8 +260,8 @@ public class cPlayer : MonoBehaviour {
 			cBomb bomb = Instantiate(m_bombPref, new Vector3(cGame.fromMatrixToRealX(m_mx), 0, cGame.fromMatrixToRealY(m_my)), new Quaternion()) as cBomb;
 			bomb.initBomb(m_mx, m_my, m_expLen, m_ctrlBomb);
 			
-			int ind = cGame.setBombPointer(bomb);
-			m_bombQueue.AddLast(ind);
+			cGame.setBombPointer(bomb);
+			m_bombQueue.AddLast(bomb);
 			++m_numBombs;
 			
 			m_waitBeforeFire = 0.2f;
@@ -271,10 +271,9 @@ public class cPlayer : MonoBehaviour {
 		{
 			if (m_bombQueue.Count > 0 && m_waitBeforeFire <= 0)
 			{
-				int bombInd = m_bombQueue.First.Value;
+				cBomb b = m_bombQueue.First.Value;
 				m_bombQueue.RemoveFirst();
 
-				cBomb b = cGame.getBombPointer(bombInd);
 				b.setLifeTime(0);
 				
 				m_waitBeforeFire = 0.2f;
@@ -426,8 +425,9 @@ public class cPlayer : MonoBehaviour {
 		cGlobal.setEnemyDef(m_enemyDef);
 	}
 
-	public void decNumBombs()
+	public void decNumBombs(cBomb b)
 	{
+		m_bombQueue.Remove(b);
 		--m_numBombs;
 		if (m_numBombs < 0) m_numBombs = 0;
 	}
