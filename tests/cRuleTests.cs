@@ -89,4 +89,24 @@ public class cRuleTests
 		rest(e);
 		Assert.Equal((x + 2*dx, y + 2*dy), (e.getMatrixX(), e.getMatrixY()));
 	}
+
+	[Fact]
+	public void hunterWhoseWayIsWalledWithThePlayerBehindTurnsAside()
+	{
+		cPlay.loadGame(2, "Player 14 0 3 1 1 0 0 0 0");
+		cEnemy e = cPlay.enemies().Find(h => h.getType() == 1);
+		for (int i = 0; i < cGame.getMaxEnemies(); i++) if (cGame.getEnemyPointer(i) != e) cGame.enemyDie(i);
+		rest(e);
+		cPlay.run("0.04");
+		rest(e);
+		// from (5,5) the only way is east, to (7,5); there the wall at (8,5) stands between it and the player at (9,5)
+		e.setMatrixPos(5, 5);
+		e.transform.position = new Vector3(cGame.fromMatrixToRealX(5), 0, cGame.fromMatrixToRealY(5));
+		wall(4, 5); wall(5, 4); wall(5, 6); wall(8, 5);
+		foreach ((int x, int y) in new[] { (6, 5), (7, 5), (7, 4), (7, 6) }) cGame.setCellState(x, y, cGame.eCELL_FREE);
+		cPlay.player.setMatrixPos(9, 5);
+		cPlay.until(() => e.getMatrixX() == 7 && e.getMatrixY() == 5, 3);
+		cPlay.until(() => e.getMatrixX() != 7 || e.getMatrixY() != 5, 3);
+		Assert.Equal(cGame.eCELL_FREE, cGame.getCellState(e.getMatrixX(), e.getMatrixY()));
+	}
 }

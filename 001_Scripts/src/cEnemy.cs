@@ -297,6 +297,10 @@ public class cEnemy : MonoBehaviour {
                     m_dirX = 0;     m_dirY = 1;
                 }
             }
+            if(!isCanMoveTo(m_mx + m_dirX, m_my + m_dirY))
+            {
+                m_dirX = (int)dirs[0].x;    m_dirY = (int)dirs[0].y;
+            }
         }
 
         m_newMatrixX = m_mx + m_dirX;
