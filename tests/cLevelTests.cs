@@ -196,7 +196,9 @@ public class cLevelTests
 		cPlay.run("0.02 fire1", "2.1");
 		Assert.Equal(cGame.eMODE_GAMEOVER, cGame.getGameMode());
 		Assert.True(cPlay.drawn("Label m_loseTexture"));
-		cPlay.run("7.1");
+		cPlay.run("6.5");
+		Assert.Equal("GameLevel", cEngine.m_level);
+		cPlay.run("0.6");
 		Assert.Equal("MainMenu", cEngine.m_level);
 	}
 }

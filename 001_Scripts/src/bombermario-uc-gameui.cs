@@ -69,7 +69,9 @@ public class cGameGUI : MonoBehaviour
 	// Main gui function
 	void OnGUI ()
 	{
-		m_modeTime += Time.deltaTime;
+		// OnGUI runs once for each GUI event: the timers advance in the Repaint event, once a frame
+		float dt = Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
+		m_modeTime += dt;
 
 		GUIStyle displayLabel = new GUIStyle();
 		displayLabel.fontSize = 70;
@@ -99,7 +101,7 @@ public class cGameGUI : MonoBehaviour
 		if (m_bonusMessIndex>=0) {
 			Rect r = new Rect(10, 100, m_bonusMess[m_bonusMessIndex].width, m_bonusMess[m_bonusMessIndex].height);
 			GUI.DrawTexture(r, m_bonusMess[m_bonusMessIndex]);
-			m_bonusMessTime-=Time.deltaTime;
+			m_bonusMessTime-=dt;
 			// stop drawing
 			if (m_bonusMessTime<=0)
 				m_bonusMessIndex=-1;
@@ -204,7 +206,7 @@ public class cGameGUI : MonoBehaviour
 			}
 
 			// minimizing clicking rate
-			m_minClickTime-=Time.deltaTime;
+			m_minClickTime-=dt;
 			// processing click/touch on menu btn
 			if (Input.GetMouseButtonDown(0) && btnOver>=0 && m_minClickTime<=0.0f) {
 				// minimize clicking
@@ -258,7 +260,7 @@ public class cGameGUI : MonoBehaviour
 		}
 
 		// process fade effect
-		m_alphaFadeValue+=m_iFadeDir*Time.deltaTime*0.5f;
+		m_alphaFadeValue+=m_iFadeDir*dt*0.5f;
 		if (m_iFadeDir<0) {
 			if (m_alphaFadeValue<=0.0f) {
 				m_alphaFadeValue=0.0f;

@@ -281,6 +281,15 @@ namespace UnityEngine
 
 	public enum FontStyle { Normal, Bold }
 
+	public enum EventType { MouseDown, Repaint, Layout }
+
+	// The GUI event that OnGUI is called for; cEngine.frame sets it.
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type;
+	}
+
 	public class GUIStyle
 	{
 		public int fontSize;
@@ -298,12 +307,12 @@ namespace UnityEngine
 		public static void Label(Rect r, string text) { draw("Label", "\"" + text + "\"", r); }
 		public static void DrawTexture(Rect r, Texture2D image) { draw("DrawTexture", image ? image.name : "null", r); }
 
-		// True in the frame of a click inside r.
+		// True for the MouseDown event of a click inside r.
 		public static bool Button(Rect r, string text)
 		{
 			Rect a = draw("Button", "\"" + text + "\"", r);
 			Vector3 mouse = new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y, 0);
-			return Input.GetMouseButtonDown(0) && a.Contains(mouse);
+			return Event.current.type == EventType.MouseDown && a.Contains(mouse);
 		}
 
 		// Inside func the rects are relative to the window.
@@ -319,7 +328,7 @@ namespace UnityEngine
 		static Rect draw(string what, string content, Rect r)
 		{
 			Rect a = new Rect(r.x + m_origin.x, r.y + m_origin.y, r.width, r.height);
-			cEngine.m_draws.Add(string.Format(cEngine.m_culture, "{0} {1} {2} alpha {3:0.00}", what, content, a, color.a));
+			if (Event.current.type == EventType.Repaint) cEngine.m_draws.Add(string.Format(cEngine.m_culture, "{0} {1} {2} alpha {3:0.00}", what, content, a, color.a));
 			return a;
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the frame loop that the Unity player runs for the scripts. Each frame
 // calls Start of every new behaviour (once, before its first Update), then Update of all, then OnGUI of
-// all; destroyed objects leave at the end of the frame, and a LoadLevel replaces the whole scene then.
+// all, once for each GUI event as Unity does (Layout, MouseDown in a click's frame, Repaint); destroyed
+// objects leave at the end of the frame, and a LoadLevel replaces the whole scene then.
 // The scenes themselves are built by the host program, which registers them in m_scenes.
 using System;
 using System.Collections.Generic;
@@ -50,10 +51,14 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in behaviours(true)) call(b, "Update");
 			m_draws.Clear();
-			foreach (MonoBehaviour b in behaviours(true))
+			foreach (EventType type in Input.m_click ? new[] { EventType.Layout, EventType.MouseDown, EventType.Repaint } : new[] { EventType.Layout, EventType.Repaint })
 			{
-				GUI.color = new Color(1, 1, 1, 1);
-				call(b, "OnGUI");
+				Event.current.type = type;
+				foreach (MonoBehaviour b in behaviours(true))
+				{
+					GUI.color = new Color(1, 1, 1, 1);
+					call(b, "OnGUI");
+				}
 			}
 			m_time += Time.deltaTime;
 			foreach (GameObject go in m_dying)

@@ -106,6 +106,8 @@ public class cMainMenu : MonoBehaviour
 	
 	void OnGUI ()
 	{	
+		// OnGUI runs once for each GUI event: the timers advance in the Repaint event, once a frame
+		float dt = Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
 		float w_btnW = (float)528;
 		float w_btnH = (float)472;
 		
@@ -163,7 +165,7 @@ public class cMainMenu : MonoBehaviour
 		}
 
 
-		m_minClickTime -= Time.deltaTime;
+		m_minClickTime -= dt;
 		if (Input.GetMouseButtonDown(0) && bInd >= 0 && m_minClickTime <= 0)
 		{
 			m_minClickTime = 500.0f*0.001f;
@@ -186,7 +188,7 @@ public class cMainMenu : MonoBehaviour
 	
 		if (m_bFadeIn)
 		{
-			m_alphaFadeValue += Time.deltaTime;
+			m_alphaFadeValue += dt;
 	
 			if (m_alphaFadeValue >= 1.0f)
 				actionAfterFade(m_actionAfterFade);

@@ -23,6 +23,8 @@ public class cSplashScreen : MonoBehaviour
 	
 	void OnGUI ()
 	{
+		// OnGUI runs once for each GUI event: the timers advance in the Repaint event, once a frame
+		float dt = Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
 		float w_logoW = (float)256;
 		float w_logoH = (float)256;
 		
@@ -40,7 +42,7 @@ public class cSplashScreen : MonoBehaviour
 		
 
 		// Fading logic
-		m_alphaFadeValue += m_iFadeDir*Time.deltaTime*0.5f;
+		m_alphaFadeValue += m_iFadeDir*dt*0.5f;
 	
 		if (m_iFadeDir < 0)
 		{
