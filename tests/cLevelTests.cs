@@ -29,6 +29,7 @@ public class cLevelTests
 		}
 		Assert.Equal(new[] { 1, 1, 1, 2, 1 }, types);
 		Assert.Equal((7, 1), (cPlay.player.getMatrixX(), cPlay.player.getMatrixY()));
+		Assert.Equal((7, 1), (cGame.fromRealToMatrixX(cPlay.player.transform.position.x), cGame.fromRealToMatrixY(cPlay.player.transform.position.z)));
 		for (int i = 6 + 17; i <= 8 + 3*17; i += i % 17 == 8 ? 15 : 1)
 		{
 			Assert.NotEqual(cGame.eCELL_WALL, cGame.getCellState(i));

@@ -424,12 +424,12 @@ public class cGame: MonoBehaviour
 	// position (x, z) ==> tile (x, y)
 	public static int fromRealToMatrixX(float pos_x)
 	{
-		return (int)(pos_x + 7.0f);
+		return (int)(pos_x - m_lvlLeft);
 	}
 
 	public static int fromRealToMatrixY(float pos_y)
 	{
-		return (int)(pos_y + 7.0f);
+		return (int)(pos_y - m_lvlFar);
 	}
 
 
