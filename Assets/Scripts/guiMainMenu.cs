@@ -1,11 +1,8 @@
 using System;
 using UnityEngine;
 
-[global::System.Serializable]
-public class guiMainMenu : global::UnityEngine.MonoBehaviour {
-    public guiMainMenu()
-    {
-    }
+[Serializable]
+public class guiMainMenu : MonoBehaviour {
     public virtual void OnGUI()
     {
     }
