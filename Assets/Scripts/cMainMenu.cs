@@ -108,11 +108,11 @@ public class cMainMenu : MonoBehaviour
 	{	
 		// OnGUI runs once for each GUI event: the timers advance in the Repaint event, once a frame
 		float dt = Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
-		float w_btnW = (float)528;
-		float w_btnH = (float)472;
+		float w_winW = 528;
+		float w_winH = 472;
 		
-		float w_headerW = (float)880;
-		float w_headerH = (float)208;
+		float w_headerW = 880;
+		float w_headerH = 208;
 	
 		float bW = 512;
 		float bH = 64;
@@ -124,7 +124,7 @@ public class cMainMenu : MonoBehaviour
 		
 		float cy = 154;
 
-		GUI.Label(new Rect(w_scrW/2-w_btnW/2, cy, w_btnW, w_btnH), m_windowTexture);
+		GUI.Label(new Rect(w_scrW/2-w_winW/2, cy, w_winW, w_winH), m_windowTexture);
 		
 		GUI.Label(new Rect(w_scrW/2-w_headerW/2, cy-w_headerH+75, w_headerW, w_headerH), m_headerTexture);
 		

@@ -25,8 +25,8 @@ public class cSplashScreen : MonoBehaviour
 	{
 		// OnGUI runs once for each GUI event: the timers advance in the Repaint event, once a frame
 		float dt = Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
-		float w_logoW = (float)256;
-		float w_logoH = (float)256;
+		float w_logoW = 256;
+		float w_logoH = 256;
 		
 		float w_scrW = Screen.width;
 		float w_scrH = Screen.height;
@@ -34,8 +34,8 @@ public class cSplashScreen : MonoBehaviour
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), m_whiteTexture);
 
 		
-		GUI.DrawTexture(new Rect(w_scrW/2-w_logoW, w_scrH/2-w_logoH, 256, 256), m_logoTexture1);
-		GUI.DrawTexture(new Rect(w_scrW/2, w_scrH/2-w_logoH, 256, 256), m_logoTexture2);
+		GUI.DrawTexture(new Rect(w_scrW/2-w_logoW, w_scrH/2-w_logoH, w_logoW, w_logoH), m_logoTexture1);
+		GUI.DrawTexture(new Rect(w_scrW/2, w_scrH/2-w_logoH, w_logoW, w_logoH), m_logoTexture2);
 		
 		
 		GUI.DrawTexture(new Rect(w_scrW/2-128, w_scrH-100, 256, 64), m_linkTexture);
