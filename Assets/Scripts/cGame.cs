@@ -61,7 +61,7 @@ public class cGame: MonoBehaviour
 	static float m_waitBeforeRestart = 0.0f;
 
 	public AudioClip[] m_snd;
-	public static int eSND_BOMBEXP;
+	public static int eSND_BOMBEXP = 0;
 	public static int eSND_BRICKEXP = 1;
 	public static int eSND_BONUS = 2;
 	public static int eSND_ENEMYDIE = 3;
@@ -209,7 +209,7 @@ public class cGame: MonoBehaviour
 		removeFromFreeArray(6 + 3*m_lvlSize);
 		
 		
-		int c, fi, fx, fy, r;
+		int c, fi, cell, cx, cy;
 		m_numEnemies = 0;
 		for(int e = 0; e < 5; e++)
 		{
@@ -217,16 +217,16 @@ public class cGame: MonoBehaviour
 			while(c > 0)
 			{
 				fi = cGlobal.randRange(0, m_lvlFreeSize-1);
-				fx = m_lvlFree[fi];
-				r = (int)Mathf.Floor(fx/m_lvlSize);
-				fy = fx - r*m_lvlSize;				
-				addEnemy(e, fy, r);
+				cell = m_lvlFree[fi];
+				cy = cell/m_lvlSize;
+				cx = cell - cy*m_lvlSize;				
+				addEnemy(e, cx, cy);
 				if(m_numEnemies == m_maxEnemies)
 				{
 					break;
 				}
 				c--;				
-				removeFromFreeArray(fx);
+				removeFromFreeArray(cell);
 			}			
 			if(m_numEnemies == m_maxEnemies)
 			{
@@ -241,27 +241,27 @@ public class cGame: MonoBehaviour
 		while(c > 0)
 		{
 			fi = cGlobal.randRange(0, m_lvlFreeSize-1);
-			fx = m_lvlFree[fi];
-			r = (int)Mathf.Floor(fx/m_lvlSize);
-			fy = fx - r*m_lvlSize;
+			cell = m_lvlFree[fi];
+			cy = cell/m_lvlSize;
+			cx = cell - cy*m_lvlSize;
 			if(c == cGlobal.getNumWalls())
 			{
 				m_isPortalOpen = false;
-				m_portalX = fy;
-				m_portalY = r;
+				m_portalX = cx;
+				m_portalY = cy;
 			}
 			else if(c == cGlobal.getNumWalls()-1)
 			{
 				m_iBonus = cGlobal.getBonusIndex();
-				m_bonusX = fy;
-				m_bonusY = r;
+				m_bonusX = cx;
+				m_bonusY = cy;
 			}		
-			m_lvlMatrix[fx] = eCELL_WALL;
-			m_entityBlocks[j] = Instantiate(wallBlock_pref, new Vector3(m_lvlLeft + fy, 0, m_lvlFar + r), new Quaternion()) as cBrick;
-			m_entityBlocks[j].name = "wall_"+fx;
+			m_lvlMatrix[cell] = eCELL_WALL;
+			m_entityBlocks[j] = Instantiate(wallBlock_pref, new Vector3(m_lvlLeft + cx, 0, m_lvlFar + cy), new Quaternion()) as cBrick;
+			m_entityBlocks[j].name = "wall_"+cell;
 			j++;			
 			c--;	
-			removeFromFreeArray(fx);
+			removeFromFreeArray(cell);
 		}
 
 
@@ -345,8 +345,7 @@ public class cGame: MonoBehaviour
 
 		if(m_addEventPortalMark == 1 && m_isPortalOpen)
 		{
-			Quaternion ang = new Quaternion();
-			ang = Quaternion.AngleAxis(45.0f, Vector3.right);
+			Quaternion ang = Quaternion.AngleAxis(45.0f, Vector3.right);
 			Instantiate(portalMark_pref, new Vector3(fromMatrixToRealX(m_portalX), 1.0f, fromMatrixToRealY(m_portalY)), ang);
 			m_addEventPortalMark = 0;
 		}
