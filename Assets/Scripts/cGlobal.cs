@@ -312,9 +312,9 @@ public class cGlobal : MonoBehaviour
 		return m_fireDef;
 	}
 
-	public static void setFireDef(int walk)
+	public static void setFireDef(int fireDef)
 	{
-		m_fireDef = walk;
+		m_fireDef = fireDef;
 	}
 
 	public static int getSpeedUp()
