@@ -162,53 +162,53 @@ public class cBomb : MonoBehaviour {
 
     public void Die()
     {
-        int [] m_expDirLens = new int[4];
-        Vector3 [] m_expDirs = new Vector3[4];
+        int [] expDirLens = new int[4];
+        Vector3 [] expDirs = new Vector3[4];
         
-        m_expDirLens[0] = 
-            m_expDirLens[1] = m_expDirLens[2] = m_expDirLens[3] = 0;
+        expDirLens[0] = 
+            expDirLens[1] = expDirLens[2] = expDirLens[3] = 0;
           
         
         //set directions
-        m_expDirs[0].x = 1.0f;
-        m_expDirs[0].y = 0.0f;
-        m_expDirs[0].z = 1.0f;          //1 - continue , 0 - stop
+        expDirs[0].x = 1.0f;
+        expDirs[0].y = 0.0f;
+        expDirs[0].z = 1.0f;          //1 - continue , 0 - stop
         
-        m_expDirs[1].x = -1.0f;
-        m_expDirs[1].y = 0.0f;
-        m_expDirs[1].z = 1.0f;
+        expDirs[1].x = -1.0f;
+        expDirs[1].y = 0.0f;
+        expDirs[1].z = 1.0f;
 
-        m_expDirs[2].x = 0.0f;
-        m_expDirs[2].y = 1.0f;
-        m_expDirs[2].z = 1.0f;
+        expDirs[2].x = 0.0f;
+        expDirs[2].y = 1.0f;
+        expDirs[2].z = 1.0f;
 
-        m_expDirs[3].x = 0.0f;
-        m_expDirs[3].y = -1.0f;
-        m_expDirs[3].z = 1.0f;
+        expDirs[3].x = 0.0f;
+        expDirs[3].y = -1.0f;
+        expDirs[3].z = 1.0f;
 
         int c, d, matX, matY;
         for(c = 1; c <= m_expLen; c ++)
         {
             for(d = 0; d < 4; d ++)
             {
-                if((int)m_expDirs[d].z == 0)
+                if((int)expDirs[d].z == 0)
                     continue;
 
-                matX = m_mx + (int)m_expDirs[d].x*(m_expDirLens[d]+1);
-                matY = m_my + (int)m_expDirs[d].y*(m_expDirLens[d]+1);
+                matX = m_mx + (int)expDirs[d].x*(expDirLens[d]+1);
+                matY = m_my + (int)expDirs[d].y*(expDirLens[d]+1);
                 if(cGame.getCellState(matX, matY) == cGame.eCELL_UNDEST)
                 {
-                    m_expDirs[d].z = 0.0f;
+                    expDirs[d].z = 0.0f;
                 }
                 else if(cGame.getCellState(matX, matY) == cGame.eCELL_WALL)
                 {
-                    m_expDirs[d].z = 0.0f;
-                    m_expDirLens[d] ++;
+                    expDirs[d].z = 0.0f;
+                    expDirLens[d] ++;
 
                 }
                 else
                 {
-                    m_expDirLens[d] ++;
+                    expDirLens[d] ++;
                 }
             }
         }
@@ -218,11 +218,11 @@ public class cBomb : MonoBehaviour {
         {
             for(d = 0; d < 4; d ++)
             {
-                if(c > m_expDirLens[d])
+                if(c > expDirLens[d])
                     continue;
 
-                int tx = m_mx + (int)m_expDirs[d].x*c;
-                int ty = m_my + (int)m_expDirs[d].y*c;
+                int tx = m_mx + (int)expDirs[d].x*c;
+                int ty = m_my + (int)expDirs[d].y*c;
                 boomAt(tx, ty);
             }
         }
